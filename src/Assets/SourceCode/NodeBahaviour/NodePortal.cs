@@ -1,0 +1,5 @@
+using NodeModules.Portal;
+
+namespace NodeModules
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DotBehaviour : MonoBehaviour
+{
+    public SpriteRenderer spriteRenderer;
+    public Transform transform;
+}
