@@ -83,7 +83,7 @@ public static class SaveHandler {
     /// </summary>
     /// <param name="fileName">The string reference to the save.</param>
     /// <param name="tag">The string reference to the tag.</param> 
-    public static T Load<T>(string fileName, string fileType, string tag, T defaultValue) where T: new(){
+    public static T Load<T>(string fileName, string fileType, string tag, T defaultValue = default(T)) where T: new(){
         T value;
         if (!SaveExists(fileName, fileType, tag)) {
             ES2Writer.Create(fileName + fileType);

@@ -264,6 +264,7 @@ public class GameHandler : MonoBehaviour
     public void EndGameTutorial()
     {
         gamePlaying = false;
+        hasWorld = true;
         SaveHandler.Save(true, "Settings", ".txt", "TutorialCompleted");
         if (inputDial.gameObject.activeSelf)
         {
@@ -378,7 +379,9 @@ public class GameHandler : MonoBehaviour
     public void StartTutorial()
     {
         GameState.SetTutorialWorld();
+        hasWorld = false;
         StartUpGame(0);
+        UIHandler.Instance.BackButtonAction = EndGameTutorial;
     }
 
     public void BuildLevel(System.Action endAction)

@@ -88,7 +88,7 @@ public class GridMover : MonoBehaviour
     private void Awake()
     {
         _spriteRender = GetComponent<SpriteRenderer>();
-        _transform = transform;
+        _transform = base.transform;
         ScaleGridMover *= ControllerScale;
         allGridMovers.Add(this);
         _onDestoryRunned = false;

@@ -14,13 +14,13 @@ namespace SequenceWorldMap
 
         public override void StartLock()
         {
+            TotalWorldMapNodes = ParentNode.ParentMap.Nodes.Values.ToArray();
         }
 
         public void SetTotalUnlockCount(int totalAmountOfUnlocksRequired)
         {
             TotalUnlocks = totalAmountOfUnlocksRequired;
 
-            TotalWorldMapNodes = ParentNode.ParentMap.Nodes.Values.ToArray();
         }
 
         public override void UpdateLock()

@@ -38,6 +38,7 @@ public class TeleportEdgeModifier : BaseEdgeModifier<PortalMemory> {
         exit = new EdgeStandardExit<PortalMemory>(memoryIndex); 
 
         EdgeTeleportAtT<PortalMemory> update2 = new EdgeTeleportAtT<PortalMemory>(enterParticle, exitParticle, memoryIndex, portalLink, edge);
+        portalLink.Setup(update2);
         update = new EdgeStandardMovement<PortalMemory>(memoryIndex, update2);
 
         animation = new EdgeStandardAnimation(edge, buildAnimation, deconstructionAnimation, destoryAnimation, spawnAnimation);

@@ -1,0 +1,4 @@
+public interface IScaleable
+{
+    void ScaleChange(float scale);
+}

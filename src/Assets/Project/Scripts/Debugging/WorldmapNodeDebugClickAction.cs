@@ -1,0 +1,11 @@
+namespace SequenceWorldMap.Debugging
+{
+    public enum WorldmapNodeDebugClickAction
+    {
+        NormalInteraction,
+        EnterLevel,
+        Report,
+        Unlock,
+        Complete
+    }
+}

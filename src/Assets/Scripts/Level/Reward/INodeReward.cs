@@ -1,0 +1,6 @@
+public interface INodeReward
+{
+    void SetParentNode(SequenceWorldMap.MapNode parentNode);
+    void Setup();
+    void UpdateReward();
+}

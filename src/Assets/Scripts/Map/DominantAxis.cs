@@ -1,0 +1,6 @@
+public enum DominantAxis
+{
+    None,
+    Horizontal,
+    Vertical
+}

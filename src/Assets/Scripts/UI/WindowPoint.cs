@@ -1,0 +1,1 @@
+public enum WindowPoint { OrignalPosition, Left, Middle, Right }

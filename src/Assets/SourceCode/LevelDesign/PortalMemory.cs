@@ -1,0 +1,9 @@
+namespace EdgeBehaviour.Portal
+{
+    public class PortalMemory : StandardEdgeMemory
+    {
+        public bool isStartingPortalEdge;
+
+        public PortalMemory() { }
+    }
+}

@@ -1,0 +1,4 @@
+// Marks the assets that create edges (the built-in edge modifiers).
+public interface IEdgeCreator
+{
+}

@@ -1,0 +1,9 @@
+namespace SequenceWorldMap
+{
+    public interface INodeLock
+    {
+        void SetParentNode(MapNode newParentNode);
+        void StartLock();
+        void UpdateLock();
+    }
+}

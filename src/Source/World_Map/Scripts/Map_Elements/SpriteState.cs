@@ -1,0 +1,11 @@
+namespace SequenceWorldMap
+{
+    public enum SpriteState
+    {
+        Locked,
+        Unlocked,
+        Completed,
+        HasRewardLocked,
+        HasRewardUnlocked
+    }
+}
