@@ -122,13 +122,15 @@ namespace NodeModules
         {
             if (!used)
             {
-                gridMover.Win();
                 endNodeCount.Value++;
                 used = true;
                 if (endNodeCount.Value >= requiredEndNodeCount.Value)
-                    GameHandler.Instance.LevelComplete();
+                    gridMover.Win();
                 else
+                {
+                    gridMover.DestroyGridMover();
                     GameHandler.Instance.AGridMoverDied();
+                }
             }
             else
             {
