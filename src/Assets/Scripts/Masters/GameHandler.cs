@@ -265,6 +265,7 @@ public class GameHandler : MonoBehaviour
     {
         gamePlaying = false;
         hasWorld = true;
+        GameState.SetWorldIndex(GameState.CurrentWorldIndex);
         SaveHandler.Save(true, "Settings", ".txt", "TutorialCompleted");
         if (inputDial.gameObject.activeSelf)
         {
