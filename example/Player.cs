@@ -120,9 +120,15 @@ public class HostPlayer
         var map = world >= 1 && world <= worlds.Length ? worlds[world - 1].InstantiatedMap : null;
         var node = map ? map.GetNodeAtIndex(level - 1) : null;
         if (!node) Console.WriteLine("(world " + world + " has no map node " + level + ")");
-        else if (!node.gameObject.activeInHierarchy) Console.WriteLine("(map node " + world + " " + level + " is not shown)");
+        else if (!node.gameObject.activeInHierarchy || !OnScreen(node.transform.position)) Console.WriteLine("(map node " + world + " " + level + " is not shown)");
         else node.gameObject.SendMessage("OnMouseUpAsButton");
         Frame();
+    }
+
+    static bool OnScreen(Vector3 position)
+    {
+        Vector3 p = Camera.main.WorldToViewportPoint(position);
+        return p.x >= 0 && p.x <= 1 && p.y >= 0 && p.y <= 1;
     }
 
     // A finger put on button A, moved across B, C, ... and lifted: the dial's buttons get the EventSystem's pointer

@@ -43,7 +43,7 @@ public class TeleportEdgeModifier : BaseEdgeModifier<PortalMemory> {
 
         animation = new EdgeStandardAnimation(edge, buildAnimation, deconstructionAnimation, destoryAnimation, spawnAnimation);
 
-        construction = new EdgeConstructionGameObjects(edge, glowObjectPrefab, glowRotation, edgeSprite, edgeScale, edgeColor, edgeSortingOrder, false, new GameObject[] { glow });
+        construction = new EdgeConstructionGameObjects(edge, glowObjectPrefab, glowRotation, edgeSprite, edgeScale, color, edgeSortingOrder, false, new GameObject[] { glow });
 
         navigater = new EdgeStandardNavigater(edge);
     }
