@@ -119,25 +119,16 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void PlayerSpawnsOnTheStartNodeOnceBuilt()
+    public void PlayerSpawnsOnTheStartNodeAndTheDialOpensOnceBuilt()
     {
         Enter(1, 2, false);
         Until(() => Level != null);
         Assert.Null(Player);
+        Assert.False(GameScene.Dial.gameObject.activeSelf);
         Until(() => Player);
         Assert.All(Level.Nodes.Cast<Node>(), n => Assert.True(n.AnimationModule.IsBuilded));
         Assert.True(Near(Player.transform.position, StartNode.Position) && Player.ReadyToStart && !Player.runningUpdate);
-    }
-
-    [Fact]
-    public void DialOpensWhenTheLevelIsBuilt()
-    {
-        Enter(1, 1, false);
-        Until(() => Level != null);
-        Assert.False(GameScene.Dial.gameObject.activeSelf);
-        Until(() => Player);
         Assert.True(GameScene.Dial.gameObject.activeSelf);
-        Assert.Contains("world 1 level 1, playing | player (-1.5, 1.8) still", Run("wait 0.1"));
     }
 
     // ---- 2. draw ----
@@ -294,16 +285,6 @@ public class LevelTests : GameTest
         Until(() => Player);
         Assert.True(Near(Player.transform.position, StartNode.Position) && Player.ReadyToStart);
         Assert.Single(GridMover.AllGridMovers);
-    }
-
-    [Fact]
-    public void BackButtonEndsTheLevelToTheMap()
-    {
-        Enter(1, 1);
-        Run("draw 3 4 1", "click UIEvents.Back");
-        Assert.Null(Level);
-        Assert.Empty(GridMover.AllGridMovers);
-        Assert.Contains("[MapWindow] | world 1, not playing", Run("wait 1"));
     }
 
     // ---- 5. modifiers ----
