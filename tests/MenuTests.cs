@@ -46,10 +46,14 @@ public class MenuTests : GameTest
     {
         Start();
         Assert.StartsWith("[InGameWindow] | world 1 level 1, playing", State(EnterLevel1()));
-        string back = Run("click UIEvents.Back");
-        Assert.StartsWith("[] | world 1, not playing", back); // in-game window off, menu windows reset
-        Assert.StartsWith("[MapWindow] | world 1, not playing", State(Run("wait 1")));
-        Assert.Equal((System.Action)UIHandler.Instance.uIEvents.MainMenuWindow, UIHandler.Instance.BackButtonAction);
+        for (int entry = 0; entry < 2; entry++) // Back's delay must not leave the button off for the next level
+        {
+            if (entry > 0) Assert.StartsWith("[InGameWindow] | world 1 level 1, playing", State(Run("tap 1 1", "wait 2")));
+            string back = Run("click UIEvents.Back");
+            Assert.StartsWith("[] | world 1, not playing", back); // in-game window off, menu windows reset
+            Assert.StartsWith("[MapWindow] | world 1, not playing", State(Run("wait 1")));
+            Assert.Equal((System.Action)UIHandler.Instance.uIEvents.MainMenuWindow, UIHandler.Instance.BackButtonAction);
+        }
     }
 
     [Fact]

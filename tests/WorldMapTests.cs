@@ -177,6 +177,7 @@ public class WorldMapTests : GameTest
         Assert.Contains("world 1, not playing", State(Run("tap 1 4", "wait 3")));
         Assert.Contains("Click action: EnterLevel", Run("key 1"));
         Assert.Contains("world 1 level 4, playing", State(Run("tap 1 4", "wait 3")));
+        Assert.StartsWith("[MapWindow] | world 1, not playing", State(Run("click UIEvents.Back", "wait 3")));
     }
 
     // ---- the rules ----

@@ -78,6 +78,9 @@ namespace SequenceWorldMap.Debugging
 
         private void DebugEnterLevel()
         {
+            ZoomOutMaster.lastUsedMapNode = _node;
+            ZoomOutMaster.lastUsedMap = _node.ParentMap;
+            ZoomOutMaster.renderers = new[] { _renderer };
             GameHandler.Instance.StartUpGame(_node.LevelIndex);
         }
 
