@@ -181,6 +181,26 @@ public class LevelTests : GameTest
         Assert.True(Player.runningUpdate && !Player.ReadyToStart);
     }
 
+    [Fact]
+    public void ASecondFingersChainIsSentAfterTheFirstFingerLifts()
+    {
+        Enter(1, 1);
+        var data = new PointerEventData { pointerId = 1, position = GameScene.DialPoint(3) };
+        Touch first = new Touch { fingerId = 0, phase = TouchPhase.Stationary, position = new Vector2(540, 1500) };
+        Input.SetTouches(first, new Touch { fingerId = 1, phase = TouchPhase.Began, position = data.position });
+        ((IPointerDownHandler)GameScene.Dial.inputButtons[3]).OnPointerDown(data);
+        Frame();
+        ((IPointerEnterHandler)GameScene.Dial.inputButtons[4]).OnPointerEnter(data);
+        ((IPointerEnterHandler)GameScene.Dial.inputButtons[1]).OnPointerEnter(data);
+        Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Stationary, position = data.position });
+        Assert.DoesNotContain("ERROR", Run("wait 0.034"));
+        Assert.Equal("3-4-1", Chain);
+        Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Ended, position = data.position });
+        Frame();
+        Assert.Equal(new[] { R, U }, Player.ActionList);
+        Assert.True(Player.runningUpdate);
+    }
+
     // ---- 3. move and win ----
 
     [Fact]

@@ -115,6 +115,7 @@ public class MenuTests : GameTest
         EnterLevel1();
         Run("click HintPadModifier.HintOneUp", "wait 0.6", "click HintPadModifier.HintOneUp", "wait 0.6", "click HintPadModifier.HintOneUp", "wait 0.6");
         Run("click HintHandler.RefillHint", "click HintPadModifier.HintOneUp");
+        Assert.Equal(3, RegularHintCurrency.Instance.CurrentValue); // nothing spent on a hint that isn't given
         Assert.Equal(3, HintButton.CurrentNumberOfDots);
         Assert.Equal(3, SavedLevel("World1", 0).AmountOfHintsUsed);
     }
@@ -214,6 +215,11 @@ public class MenuTests : GameTest
         Assert.EndsWith("muted by the player", State(Run("click SoundHandler.MuteAllSoundSwich")));
         Assert.EndsWith("muted by the player", State(Start()));
         Assert.Equal("Mute", AudioMixerSnapshot.Current.name);
+
+        Run("click SoundHandler.MuteAllSoundSwich");
+        SoundHandler.Instance.MuteAllSounds(true); // muted for a while by the game (an ad), not by the player
+        Start();
+        Assert.False(SoundHandler.Instance.Muted);
     }
 
     [Fact]

@@ -104,15 +104,13 @@ public class WorldMapTests : GameTest
     }
 
     [Fact]
-    public void Enter_TheFifthEntryAsksForTheAdAndWithNoneReadyTheLevelStaysShut()
+    public void Enter_TheFifthEntryAsksForTheAdAndWithNoneReadyTheLevelStartsAnyway()
     {
         SaveHandler.Save(4, "Stats", ".txt", "TotalLevelsPlayed");
         Start();
         Run("click UIEvents.MapWindow", "wait 0.5");
-        Assert.Contains("world 1, not playing", State(Run("tap 1 1", "wait 3")));
-        Assert.Null(Game.CurrentLevelInstance);
         Assert.Contains("world 1 level 1, playing", State(Run("tap 1 1", "wait 3")));
-        Assert.Equal(6, SavedEntries());
+        Assert.Equal(5, SavedEntries());
     }
 
     [Fact]
@@ -230,6 +228,7 @@ public class WorldMapTests : GameTest
         Assert.Contains(map.GetNodeAtIndex(3).Lock, queued);
 
         Assert.True(Build(schematic).GetNodeAtIndex(3).IsUnlocked);
+        Assert.True(Build("w=3,h=1,lockDefault=none", "1:start,-,5:lockany(0)").GetNodeAtIndex(4).IsUnlocked); // none needed
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public static class SaveHandler {
     public static T Load<T>(string fileName, string fileType, string tag, T defaultValue = default(T)) where T: new(){
         T value;
         if (!SaveExists(fileName, fileType, tag)) {
-            ES2Writer.Create(fileName + fileType);
+            ES2Writer.Create(SAVE_FOLDER_DIRECTORY + fileName + fileType).Dispose();
             if (defaultValue == null) defaultValue = new T();
             Save<T>(defaultValue, fileName, fileType, tag);
             return defaultValue;

@@ -97,8 +97,11 @@ public class GameState
         _currentLevelInfo = CurrentWorld.GetNodeSetInfo(_currentLevelIndex);
         _currentLevelSaveState = CurrentWorld.LoadLevelSaveState(_currentLevelIndex);
         _currentMapNode = _tutorialMode ? null :CurrentWorld.InstantiatedMap.GetNodeAtIndex(_currentLevelIndex);
-        _previousLevelPlayed = new PreviousLevelPlayed(_currentWorldIndex, _currentLevelIndex);
-        SaveHandler.Save(_previousLevelPlayed, "Settings", ".txt", "PreviousLevelPlayed");
+        if (!_tutorialMode)
+        {
+            _previousLevelPlayed = new PreviousLevelPlayed(_currentWorldIndex, _currentLevelIndex);
+            SaveHandler.Save(_previousLevelPlayed, "Settings", ".txt", "PreviousLevelPlayed");
+        }
     }
 
     public void SetLevelInstance(NodeSet newInstance)

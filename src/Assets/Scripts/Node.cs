@@ -121,9 +121,9 @@ public class Node : MonoBehaviour
     {
         iNodeEnterInteractionInface = null;
         iNodeNavigater = null;
-        iNodeConstruction.Destroy();
+        iNodeConstruction?.Destroy();
         iNodeConstruction = null;
-        iNodeAnimation.AbortCurrentAnimation();
+        iNodeAnimation?.AbortCurrentAnimation();
         iNodeAnimation = null;
     }
 

@@ -151,18 +151,20 @@ public class SoundHandler : MonoBehaviour
 
     public void PlayBGMMenu()
     {
+        float startTime = fadeControler.fadeGoal;
         fadeControler.timeMod = -1;
         fadeControler.fadeGoal = 0;
         if (!fadeControler.isFadeing)
-            StartCoroutine(Fade(bGMMenu, bGMGame, bGMMCurve, fadeControler, bGMShiftTime, 1));
+            StartCoroutine(Fade(bGMMenu, bGMGame, bGMMCurve, fadeControler, bGMShiftTime, startTime));
     }
 
     public void PlayBGMGame()
     {
+        float startTime = fadeControler.fadeGoal;
         fadeControler.timeMod = 1;
         fadeControler.fadeGoal = 1;
         if(!fadeControler.isFadeing)
-            StartCoroutine(Fade(bGMMenu, bGMGame, bGMMCurve, fadeControler, bGMShiftTime, 0));
+            StartCoroutine(Fade(bGMMenu, bGMGame, bGMMCurve, fadeControler, bGMShiftTime, startTime));
     }
 
     private IEnumerator Fade(AudioSource a, AudioSource b ,AnimationCurve curve, FadeControler fadeControler, float time, float startTime)
@@ -240,6 +242,6 @@ public class SoundHandler : MonoBehaviour
             _muted = true;
             mute = true;
         }
-        SaveHandler.Save<bool>(toggle, "Settings", ".txt", "SoundMuted");
+        SaveHandler.Save<bool>(_mutedByUser, "Settings", ".txt", "SoundMuted");
     }
 }

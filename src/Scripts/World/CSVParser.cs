@@ -12,7 +12,7 @@ namespace SequenceWorldMap
 
         public string[] ParseDocument(TextAsset textAsset, out string optionsLine, out string[] gridLines)
         {
-            string[] textSplit = Regex.Split(textAsset.text, Environment.NewLine);
+            string[] textSplit = Regex.Split(textAsset.text, "\r\n|\r|\n");
             optionsLine = textSplit[0];
             gridLines = RetrieveGridLines(textSplit);
 

@@ -44,6 +44,11 @@ namespace SequenceWorldMap
             GameHandler.OnLevelEndAfterZoom += UpdateAllWorlds;
         }
 
+        void OnDestroy()
+        {
+            GameHandler.OnLevelEndAfterZoom -= UpdateAllWorlds;
+        }
+
         public void ToggleDebug(bool toggle)
         {
             _nodeDebugging = toggle;

@@ -32,7 +32,7 @@ public sealed class MemoryIndex<T>
 
             if(memory.Length <= count)
             {
-                T[] newMemory = new T[memory.Length * memory.Length];
+                T[] newMemory = new T[memory.Length * 2];
                 memory.CopyTo(newMemory, 0);
                 memory = newMemory;
             }

@@ -37,6 +37,15 @@ public class AnalyticsTracker : MonoBehaviour
         GameEventHandler.OnPlayerDie    += OnPlayerDie;
     }
 
+    private void OnDestroy()
+    {
+        GameEventHandler.OnLevelStart   -= OnLevelStart;
+        GameEventHandler.OnLevelEnd     -= OnLevelEnd;
+        GameEventHandler.OnLevelComplete-= OnLevelComplete;
+        GameEventHandler.OnPlayerRetry  -= OnPlayerRetry;
+        GameEventHandler.OnPlayerDie    -= OnPlayerDie;
+    }
+
     private void OnLevelStart(int levelIndex)
     {
 

@@ -29,4 +29,9 @@ public class ButtonDelay : MonoBehaviour
         button.interactable = true;
     }
 
+    private void OnDisable()
+    {
+        button.interactable = true;
+    }
+
 }

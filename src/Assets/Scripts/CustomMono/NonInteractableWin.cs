@@ -11,6 +11,12 @@ public class NonInteractableWin : MonoBehaviour
         GameHandler.OnLevelIndexChanged += GameHandler_OnLevelIndexChanged;
     }
 
+    private void OnDestroy()
+    {
+        GameHandler.OnLevelWon -= GameHandler_OnLevelWon;
+        GameHandler.OnLevelIndexChanged -= GameHandler_OnLevelIndexChanged;
+    }
+
     protected virtual void GameHandler_OnLevelIndexChanged(int newLevel)
     {
         button.interactable = true;

@@ -50,6 +50,11 @@ public class OnClickEffectPlayer : MonoBehaviour
         EasyTouch.On_TouchStart += EasyTouch_On_TouchStart;
     }
 
+    void OnDestroy()
+    {
+        EasyTouch.On_TouchStart -= EasyTouch_On_TouchStart;
+    }
+
     private void EasyTouch_On_TouchStart(Gesture gesture)
     {
         Vector3 position = gesture.GetTouchToWorldPoint(0);

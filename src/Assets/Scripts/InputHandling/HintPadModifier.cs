@@ -80,7 +80,7 @@ public class HintPadModifier : BasePadModifier
 
     public void HintOneUp()
     {
-        if (RegularHintCurrency.Instance.AdjustCurrency(-1))
+        if (numberOfHints >= maxHints ? RegularHintCurrency.Instance.CurrentValue > 0 : RegularHintCurrency.Instance.AdjustCurrency(-1))
         {
             if (numberOfHints < maxHints)
             {

@@ -47,6 +47,12 @@ public class InputButtonsMaster : MonoBehaviour
         GameHandler.OnLevelWon += GameHandler_OnLevelWon;
     }
 
+    private void OnDestroy()
+    {
+        GridMover.OnAllGridMoversReadyToStart -= GridMover_OnAllGridMoversReadyToStart;
+        GameHandler.OnLevelWon -= GameHandler_OnLevelWon;
+    }
+
     private void GameHandler_OnLevelWon()
     {
         ClearInputChain();
@@ -67,11 +73,11 @@ public class InputButtonsMaster : MonoBehaviour
                 }
             }
 
-            if (!hasFollowing || Input.GetTouch(FingerFollowing).phase == TouchPhase.Canceled)
+            if (!hasFollowing || GetFollowingTouch().phase == TouchPhase.Canceled)
             {
                 On_TouchCanceled();
             }
-            else if (Input.GetTouch(FingerFollowing).phase == TouchPhase.Ended)
+            else if (GetFollowingTouch().phase == TouchPhase.Ended)
             {
                 On_TouchUp();
             }
@@ -258,12 +264,24 @@ public class InputButtonsMaster : MonoBehaviour
 
     public Vector2 GetInputPosition()
     {
-        return Input.GetTouch(FingerFollowing).position;
+        return GetFollowingTouch().position;
     }
 
     public Vector3 GetInputPosition3d()
     {
-        return Input.GetTouch(FingerFollowing).position;
+        return GetFollowingTouch().position;
+    }
+
+    private Touch GetFollowingTouch()
+    {
+        foreach (var item in Input.touches)
+        {
+            if (item.fingerId == FingerFollowing)
+            {
+                return item;
+            }
+        }
+        return new Touch();
     }
 
     public delegate bool InputValidation(ref List<MoveAction> moveList, LinkedList<InputButton> inputChain);

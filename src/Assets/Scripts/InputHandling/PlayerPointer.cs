@@ -43,6 +43,7 @@ public class PlayerPointer : MonoBehaviour
     {
         pointerSpriteRender.enabled = false;
         alphaLoopMod = -1;
+        StopAllCoroutines();
         alphaLoopRuning = false;
         isOn = false;
         pointerSpriteRender.color = new Color(pointerSpriteRender.color.r, pointerSpriteRender.color.g, pointerSpriteRender.color.b, startAlpha);

@@ -31,7 +31,7 @@ public class TutorialPadModifier : BasePadModifier
             Debug.LogError(comandSpli[comandSpli.Length - 2] + " is an invalid TutorialPadModifier command");
         }
 
-        if (!float.TryParse(comandSpli[comandSpli.Length - 1], out timeToFinish))
+        if (!float.TryParse(comandSpli[comandSpli.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out timeToFinish))
         {
             Debug.LogError(comandSpli[comandSpli.Length - 1] + " is an invalid TutorialPadModifier command");
         }

@@ -15,7 +15,7 @@ public class RepeatInVeiw : MonoBehaviour
 
     private void Update()
     {
-        if (speed * speed * Time.deltaTime > ((Vector2)(transform.position - pointOfRespawn.position)).sqrMagnitude)
+        if (speed * Time.deltaTime * speed * Time.deltaTime > ((Vector2)(transform.position - pointOfRespawn.position)).sqrMagnitude)
         {
             transform.position = spawnPoint.position;
         }

@@ -184,6 +184,16 @@ public class MapSwiper : MonoBehaviour
 
     private void Update()
     {
+        if (_forcedLerp)
+        {
+            RunLerp();
+            if (_lerpCurrentTime >= _pageChangeTime)
+            {
+                _forcedLerp = false;
+                AcceptInput = true;
+            }
+            return;
+        }
         if (acceptInput == false)
             return;
 

@@ -312,7 +312,7 @@ public class GameHandler : MonoBehaviour
         GridMover.AllGridMovers.Clear();
         SpawnPlayer(true);
         LevelCreator.Instance.SoftRestModfiers();
-        if(OnLevelStart != null || runLevelStart)
+        if(OnLevelStart != null && runLevelStart)
         {
             OnLevelStart();
         }

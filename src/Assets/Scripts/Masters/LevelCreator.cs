@@ -129,7 +129,7 @@ public class LevelCreator : MonoBehaviour
         LevelObject.Nodes = new Node[nodeSetInfo.LevelWidth, nodeSetInfo.LevelHeight];
         //set node posiitons
         float x_NodePosValue = LevelCenter.x - (nodeSetInfo.LevelWidth * TileWidth * 0.5f) + (TileWidth * 0.5f); //you can say this is a position offset, to make sure all the nodes are aligend with each other
-        float Y_NodePosValue = LevelCenter.y - (nodeSetInfo.LevelHeight * TileHeight * 0.5f) + (TileWidth * 0.5f); //you can say this is a position offset, to make sure all the nodes are aligend with each other
+        float Y_NodePosValue = LevelCenter.y - (nodeSetInfo.LevelHeight * TileHeight * 0.5f) + (TileHeight * 0.5f); //you can say this is a position offset, to make sure all the nodes are aligend with each other
         Vector2 nodePosOffset = new Vector2(x_NodePosValue, Y_NodePosValue);
         int nodeIDCounter = 0;
         for (int y = nodeSetInfo.LevelHeight-1; y > -1; y--)

@@ -25,6 +25,11 @@ public class FadeOut : MonoBehaviour
         guiImage = GetComponent<Image>();
     }
 
+    void OnDestroy()
+    {
+        buttonMaster.touchStartEvent -= ButtonMaster_touchStartEvent;
+    }
+
     void ButtonMaster_touchStartEvent()
     {
         guiImage.color = startColor;

@@ -143,10 +143,10 @@ public class Edge : MonoBehaviour
         _iEdgeInteractioExit = null;
         _iEdgeInteractioUpdate = null;
 
-        _iEdgeAnimation.AbortCurrentAnimation();
+        _iEdgeAnimation?.AbortCurrentAnimation();
         _iEdgeAnimation = null;
 
-        _IEdgeConstruction.Destroy();
+        _IEdgeConstruction?.Destroy();
         _IEdgeConstruction = null;
     }
 

@@ -30,6 +30,10 @@ public class StartFadeAnimation : ScriptableObject
 
         if (!controller.Abort)
         {
+            for (int i = 0; i < renderers.Length; i++)
+            {
+                renderers[i].color = colorCurver.IndividuleModedColorLerpUnclamp(startColor, endColor, 1);
+            }
             endAction();
         }
     }

@@ -50,10 +50,9 @@ public class StartUpZoomAnimation : ScriptableObject
             t += Time.deltaTime / movementTime;
         }
 
-        transfrom.position = movementCurve.IndividuleModedVectorLerpUnclamp(startPostion, endPostion, 1);
-
         if (coroutineController.Running)
         {
+            transfrom.position = movementCurve.IndividuleModedVectorLerpUnclamp(startPostion, endPostion, 1);
             Vector3 postionOffset = transfrom.position - endNode.position;
             postionOffset.x *= (endMultiScale.x - 1);
             postionOffset.y *= (endMultiScale.y - 1);
@@ -94,7 +93,7 @@ public class StartUpZoomAnimation : ScriptableObject
             transfrom.position = zoomCurve.IndividuleModedVectorLerpUnclamp(startPostion, endPostion, 1);
         }
 
-        if(endEvent != null)
+        if(!coroutineController.Abort && endEvent != null)
         {
             endEvent();
         }

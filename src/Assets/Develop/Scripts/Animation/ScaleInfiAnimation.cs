@@ -30,7 +30,7 @@ public class ScaleInfiAnimation : CodebasedAnimationBase {
             }
         }
 
-        if(coroutineController.Abort && endEvent != null)
+        if(!coroutineController.Abort && endEvent != null)
         {
             endEvent();
         }
@@ -50,7 +50,7 @@ public class ScaleInfiAnimation : CodebasedAnimationBase {
             }
         }
 
-        if (coroutineController.Abort && endEvent != null)
+        if (!coroutineController.Abort && endEvent != null)
         {
             endEvent(arg);
         }

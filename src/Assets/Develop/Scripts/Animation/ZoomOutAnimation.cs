@@ -71,7 +71,7 @@ public class ZoomOutAnimation : ScriptableObject
 
             if (t < transparrentEndProc)
             {
-                float newT = t / (1 - transparrentEndProc);
+                float newT = t / transparrentEndProc;
                 foreach (SpriteRenderer render in spriteRenders)
                 {
                     Color c = render.color;
@@ -111,7 +111,7 @@ public class ZoomOutAnimation : ScriptableObject
         }
 
 
-        if (endEvent != null)
+        if (!coroutineController.Abort && endEvent != null)
         {
             endEvent();
         }

@@ -55,7 +55,7 @@ namespace SequenceWorldMap.Debugging
         {
             get
             {
-                return _instance ?? (_instance = new GameObject("Debug Master").AddComponent<WorldMapNodeDebuggerMaster>());
+                return _instance != null ? _instance : (_instance = new GameObject("Debug Master").AddComponent<WorldMapNodeDebuggerMaster>());
             }
         }
 
@@ -116,6 +116,7 @@ namespace SequenceWorldMap.Debugging
                 if (mdp.DebuggingWorld == debugWorld)
                 {
                     mdp.ResetDebuggers();
+                    return;
                 }
             }
 

@@ -516,10 +516,10 @@ public class GridMover : MonoBehaviour
         while ( t < 1.0f && coroutineController.Running && !coroutineController.Abort && gameObject.activeInHierarchy)
         {
 
-            ScaleGridMover = Vector3.LerpUnclamped(startWinScale, endWinScale, spawnScaleCurve.Evaluate(t)) * ControllerScale;
+            ScaleGridMover = Vector3.LerpUnclamped(startWinScale, endWinScale, winScaleCurve.Evaluate(t)) * ControllerScale;
 
             yield return null;
-            t += Time.deltaTime / spawnTime;
+            t += Time.deltaTime / winTime;
         }
         ScaleGridMover = endWinScale * ControllerScale;
         

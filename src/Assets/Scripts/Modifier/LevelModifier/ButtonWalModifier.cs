@@ -166,13 +166,13 @@ public class ButtonWalModifier : BaseButtonModifier, IEdgeSetup
         //wall
         IEdgeInteractioUpdate updateWall = new EdgeStandardMovement<StandardEdgeMemory>(memoryIndex, new EdgeLoseAtT<StandardEdgeMemory>());
         IEdgeAnimation animationWall = new EdgeStandardAnimation(edge, wallBuildAnimation, wallDeconstructionAnimation, wallDestoryAnimation, wallSpawnAnimation);
-        IEdgeConstruction constructionWall = new EdgeStandardConstruction(edge, wallGlowPrefab, normalGlowRotation, wallSprite, wallScale, color, wallSortingOrder);
+        IEdgeConstruction constructionWall = new EdgeStandardConstruction(edge, wallGlowPrefab, wallGlowRotation, wallSprite, wallScale, color, wallSortingOrder);
         IEdgeNavigater navigaterWall = new EdgeWallNavigator(edge);
 
         //normal
         IEdgeInteractioUpdate updateNormal = new EdgeStandardMovement<StandardEdgeMemory>(memoryIndex, new StandardActionAtT<StandardEdgeMemory>());
         IEdgeAnimation animationNormal = new EdgeStandardAnimation(edge, normalBuildAnimation, normalDeconstructionAnimation, normalDestoryAnimation, normalSpawnAnimation);
-        IEdgeConstruction constructionNormal = new EdgeStandardConstruction(edge, normalGlowPrefab, wallGlowRotation, normalSprite, normalScale, color, normalSortingOrder);
+        IEdgeConstruction constructionNormal = new EdgeStandardConstruction(edge, normalGlowPrefab, normalGlowRotation, normalSprite, normalScale, color, normalSortingOrder);
         IEdgeNavigater navigaterNormal = new EdgeStandardNavigater(edge);
 
         //dot

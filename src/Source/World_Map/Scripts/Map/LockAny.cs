@@ -25,7 +25,7 @@ namespace SequenceWorldMap
             }
             if (requiredUnlocks <= 0)
             {
-                Unlock();
+                _requiredUnlocks = 0;
                 return;
             }
             _requiredUnlocks = requiredUnlocks;

@@ -104,6 +104,10 @@ namespace SequenceWorldMap
                     {
                         AdsMaster.ShowAd(AdsMaster.AdType.StartLevelAd, RewardType.None, new AdsMaster.AdWatched(EnterLevel));
                     }
+                    else
+                    {
+                        EnterLevel();
+                    }
 
                 }
                 else
@@ -136,9 +140,9 @@ namespace SequenceWorldMap
             int x = (int)GridPosition.x;
             int y = (int)GridPosition.y;
 
-            for (int i = -3; i < 3; i++)
+            for (int i = -3; i <= 3; i++)
             {
-                for (int j = -3; j < 3; j++)
+                for (int j = -3; j <= 3; j++)
                 {
                     if ((i + x) % 2 == 0 && (j + y) % 2 == 0)
                     {
