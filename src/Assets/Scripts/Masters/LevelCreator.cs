@@ -7,9 +7,9 @@ using SequenceWorldMap;
 public class LevelCreator : MonoBehaviour
 {
     const int Left = 0;
-    const int Down = 1;
+    const int Up = 1;
     const int Right = 2;
-    const int Up = 3;
+    const int Down = 3;
 
     static LevelCreator _instance;
     [SerializeField] BuildInNodeModifierBase[] buildInNodeModifiers;
@@ -178,12 +178,12 @@ public class LevelCreator : MonoBehaviour
                 }
                 if (y > 0 && LevelObject.Nodes[x, y - 1] != null)
                 {
-                    if (LevelObject.Nodes[x, y - 1].Edges[Up] == null)
+                    if (LevelObject.Nodes[x, y - 1].Edges[Down] == null)
                     {
                         edgePos = LevelObject.Nodes[x, y].Position - new Vector3(0, half_tileHeight, 0);
                         targetEdge = CreateEdge(edgePos, edgeFeedIndex2.ToString(), nodeSetInfo.EdgeFeedString[edgeFeedIndex2], false);
-                        LevelObject.Nodes[x, y - 1].Edges[Down] = targetEdge;
-                        LevelObject.Nodes[x, y].Edges[Up] = targetEdge;
+                        LevelObject.Nodes[x, y - 1].Edges[Up] = targetEdge;
+                        LevelObject.Nodes[x, y].Edges[Down] = targetEdge;
                         targetEdge.Node1 = LevelObject.Nodes[x, y - 1];
                         targetEdge.Node2 = LevelObject.Nodes[x, y];
                         LevelObject.Edges[edgeIndex] = targetEdge;

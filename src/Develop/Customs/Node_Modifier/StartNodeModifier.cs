@@ -113,21 +113,21 @@ public class StartNodeModifier : BuildInNodeModifierBase
             if (e.AnimationModule.IsBuilded)
                 continue;
 
-            Vector3 dir = Vector3.one;
+            Vector3 startPoint = Vector3.one;
 
             switch(i)
             {
                 case 0: // west
-                    dir = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.left + node.Position;
+                    startPoint = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.left + node.Position;
                     break;
                 case 1: // north
-                    dir = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.up + node.Position;
+                    startPoint = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.up + node.Position;
                     break;
                 case 2: // east
-                    dir = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.right + node.Position;
+                    startPoint = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.right + node.Position;
                     break;
                 case 3: // south
-                    dir = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.down + node.Position;
+                    startPoint = node.AnimationModule.GetEdgeBuildOffset * node.ControlScale * Vector3.down + node.Position;
                     break;
             }
                 
@@ -135,7 +135,7 @@ public class StartNodeModifier : BuildInNodeModifierBase
             e.ConstructionModule.Visable(true);
             something = true;
             buildStack.Push(new BuildStackItem(Time.time - startTime, e));
-            e.AnimationModule.PlayBuildAnimation(dir, e.transform.position, BuildCascade);
+            e.AnimationModule.PlayBuildAnimation(startPoint, e.transform.position, BuildCascade);
         }
 
         if(!something && CheckIsLast())
