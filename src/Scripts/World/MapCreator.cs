@@ -49,7 +49,7 @@ namespace SequenceWorldMap
 
                     if (IsEmpty(instruction))
                     {
-                        Transform newVoid = CreateVoid(mapAsset, grid);
+                        CreateVoid(mapAsset, grid);
 
                     }
 
@@ -84,7 +84,7 @@ namespace SequenceWorldMap
                         }
                         else
                         {
-                            Transform newVoid = CreateVoid(mapAsset, grid);
+                            CreateVoid(mapAsset, grid);
                         }
 
                     }

@@ -436,14 +436,10 @@ public class MapSwiper : MonoBehaviour
     }
     private bool CamIsWithinTargetGridBounds()
     {
-        bool underMiddleAxis = CamUnderTargetGridMiddle();
-
         float camBounds = CamRenderBoundsY();
         float gridBounds = TargetGridBoundsY();
 
-        bool camWithinBounds = Mathf.Abs(camBounds) <= Mathf.Abs(gridBounds);
-
-        return camWithinBounds;
+        return Mathf.Abs(camBounds) <= Mathf.Abs(gridBounds);
 
     }
     #endregion

@@ -57,8 +57,6 @@ namespace EdgeBehaviour.Portal
         {
             gridMover.trail.StopEmitForOneFrame();
             gridMover.CurrentEdge = edgeHost;
-            float laT = lastT;
-            float crT = t;
             Vector3 startPos = Vector3.one;
             Vector3 endPos = Vector3.one;
 
@@ -86,7 +84,7 @@ namespace EdgeBehaviour.Portal
                     gridMover.SetNextNode(edgeHost.Node1);
                     break;
             }
-            SetupEnterFromPartnerMemmory(gridMover, laT, crT, startPos, endPos);
+            SetupEnterFromPartnerMemmory(gridMover, lastT, t, startPos, endPos);
         }
     }
 }

@@ -6,8 +6,7 @@ public sealed class SplitModifier : BaseNodeModifier
 {
     public override NodeModifierLink[] InputCommand(string command)
     {
-        var key = command[0];
-        return new NodeModifierLink[] { new NodeModifierLink(key, nodeColor, this) };
+        return new NodeModifierLink[] { new NodeModifierLink(command[0], nodeColor, this) };
 
     }
 
