@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Issue 5: playing a level (build, dial drawing, movement, win, death, retry, modifiers) on the shipped levels.
+// Playing a level (build, dial drawing, movement, win, death, retry, modifiers) on the shipped levels.
 public class LevelTests : GameTest
 {
     const MoveAction L = MoveAction.XNegative, U = MoveAction.YPositive, R = MoveAction.XPositive, D = MoveAction.YNegative;
@@ -84,7 +84,7 @@ public class LevelTests : GameTest
 
     static string Sprite(Edge e) => e.SpriteRenderer.sprite.name;
 
-    // ---- 1. build ----
+    // ---- build ----
 
     [Fact]
     public void LevelIsBuiltFromTheFeedStringsWithItsModifiers()
@@ -131,7 +131,7 @@ public class LevelTests : GameTest
         Assert.True(GameScene.Dial.gameObject.activeSelf);
     }
 
-    // ---- 2. draw ----
+    // ---- draw ----
 
     [Fact]
     public void FingerOverNeighboursFormsTheChain()
@@ -201,7 +201,7 @@ public class LevelTests : GameTest
         Assert.True(Player.runningUpdate);
     }
 
-    // ---- 3. move and win ----
+    // ---- move and win ----
 
     [Fact]
     public void PlayerRepeatsTheMoveListAlongTheEdges()
@@ -248,7 +248,7 @@ public class LevelTests : GameTest
         Assert.Contains("[MapWindow] | world 1, not playing, won", Run("wait 1"));
     }
 
-    // ---- 4. death and retry ----
+    // ---- death and retry ----
 
     [Fact]
     public void WallKillsThePlayerHalfway()
@@ -307,7 +307,7 @@ public class LevelTests : GameTest
         Assert.Single(GridMover.AllGridMovers);
     }
 
-    // ---- 5. modifiers ----
+    // ---- modifiers ----
 
     [Fact]
     public void ButtonSwapsItsWallAndNormalEdges()

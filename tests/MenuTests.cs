@@ -6,7 +6,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: menus, hints, tutorial, sound, ads and rewards, analytics.
+// Menus, hints, tutorial, sound, ads and rewards, analytics.
 public class MenuTests : GameTest
 {
     static string State(string output) => output.TrimEnd('\n').Split('\n')[^1];

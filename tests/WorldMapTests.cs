@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Issue 4: the world map on the shipped worlds (World1: 1:start-2, 2|3:lockcount(2):superhintreward-4, 4|5:end;
+// The world map on the shipped worlds (World1: 1:start-2, 2|3:lockcount(2):superhintreward-4, 4|5:end;
 // World2: 1:start:lockspecific(0.2)-2-3:end, all else lockany(1)), then the rules under it.
 public class WorldMapTests : GameTest
 {
@@ -44,7 +44,7 @@ public class WorldMapTests : GameTest
         return custom.RetrieveMap(false);
     }
 
-    // ---- the jobs ----
+    // ---- the map in play ----
 
     [Fact]
     public void Start_BuildsEveryMapFromTheSavesWithTheCameraOnWorld1()
